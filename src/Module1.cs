@@ -105,7 +105,7 @@ using System.Runtime.InteropServices;
 		}
 
 		[STAThread]
-		internal static int main(string[] args)
+		internal static int Main(string[] args)
 		{
 			int result = 0;
 			System.Windows.Forms.Application.EnableVisualStyles();

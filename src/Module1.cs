@@ -54,7 +54,7 @@ using System.Runtime.InteropServices;
 			}
 			// This unmanaged buffer stays allocated after return; the caller owns it.
 			sbyte* ptr = (sbyte*)Marshal.AllocHGlobal(num).ToPointer();
-			*((sbyte**)row) = ptr;
+			*((sbyte**)(row + 2080)) = ptr;
 			// memset keeps only the low byte of its fill value, so the 2048 bytes from offset 16
 			// become 0xFF.
 			memset((void*)(row + 16), 65535, 2048u);

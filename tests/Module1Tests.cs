@@ -1,4 +1,5 @@
 using System;
+using System.IO.Ports;
 using System.Runtime.InteropServices;
 using Xunit;
 
@@ -23,5 +24,29 @@ public unsafe class Module1Tests
 			new[] { *(int*)(p + 4), p[8], *(int*)(p + 12), *(int*)(p + 2064), *(int*)(p + 2068), *(int*)(p + 2072) });
 		for (int i = 16; i < 2064; i++)
 			Assert.Equal(0xFF, p[i]);
+	}
+
+	[Fact]
+	public void WriteCommBlockSendsWhatReceiveDataReadsBack()
+	{
+		sbyte[] sent = { 0x55, -0x7F, 0, 0x0A };
+		sbyte[] received = new sbyte[4];
+		using (var port = new SerialPort(Environment.GetEnvironmentVariable("LOOPBACK_PORT")) { ReadTimeout = 5000 })
+		fixed (sbyte* output = sent, input = received)
+		{
+			port.Open();
+			Assert.True(Module1.WriteCommBlock(port, output, sent.Length));
+			Module1.ReceiveData(port, input, received.Length);
+		}
+		Assert.Equal(sent, received);
+	}
+
+	[Fact]
+	public void StringToCharArrayEndsWithZero()
+	{
+		sbyte* buffer = stackalloc sbyte[4];
+		buffer[3] = 9;
+		Module1.stringToCharArray(buffer, "PIC");
+		Assert.Equal(new sbyte[] { 0x50, 0x49, 0x43, 0 }, new[] { buffer[0], buffer[1], buffer[2], buffer[3] });
 	}
 }

@@ -32,7 +32,7 @@ using System.Runtime.InteropServices;
 			{
 				*((int*)(row + 2072)) = 16;
 			}
-			int num = default(int);
+			int num = 0;
 			if (*((int*)(row + 12)) == 0)
 			{
 				// Type 0 buffers hold 3 bytes per word. With family 0 that is 32 words, 96 bytes,
@@ -67,8 +67,7 @@ using System.Runtime.InteropServices;
 		/// </summary>
 		internal unsafe static void stringToCharArray(sbyte* resultString, string inputString)
 		{
-			char[] array = null;
-			array = inputString.ToCharArray();
+			char[] array = inputString.ToCharArray();
 			int num = 0;
 			while (num < array.Length)
 			{
@@ -89,8 +88,7 @@ using System.Runtime.InteropServices;
 
 		internal unsafe static bool WriteCommBlock(SerialPort pComDev, sbyte* pBuffer, int BytesToWrite)
 		{
-			byte[] array = null;
-			array = new byte[32];
+			byte[] array = new byte[32];
 			// Every block waits 250 ms before its first byte and then sends one byte per Write
 			// call.
 			Thread.Sleep(250);
@@ -107,11 +105,9 @@ using System.Runtime.InteropServices;
 		[STAThread]
 		internal static int Main(string[] args)
 		{
-			int result = 0;
 			System.Windows.Forms.Application.EnableVisualStyles();
 			System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
 			System.Windows.Forms.Application.Run((System.Windows.Forms.Form)new PICbootloader.Form1());
-			result = 0;
-			return result;
+			return 0;
 		}
 	}

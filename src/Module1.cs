@@ -107,7 +107,7 @@ using System.Runtime.InteropServices;
 		{
 			System.Windows.Forms.Application.EnableVisualStyles();
 			System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
-			System.Windows.Forms.Application.Run((System.Windows.Forms.Form)new PICbootloader.Form1());
+			System.Windows.Forms.Application.Run(new PICbootloader.Form1());
 			return 0;
 		}
 	}

@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 	internal class Module1
 	{
 		[DllImport("MSVCR90.dll", EntryPoint = "memset", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-		public static extern unsafe void* memset(void* p0, int p1, uint p2);
+		public static extern unsafe void* memset(void* buffer, int value, uint count);
 
 		internal unsafe static mem_cMemRow* InitializeMemRow(mem_cMemRow* e, mem_cMemRow.eType Type, uint StartAddr, int RowNumber, eFamily Family)
 		{
